@@ -1,0 +1,5 @@
+/// <summary>
+/// A pooled wave from a player or a speaker.
+/// </summary>
+public interface ISoundParticle : IPoolable {
+}
