@@ -12,6 +12,10 @@ public static class Program {
     public const float FrameTime = 1 / 60f;
 
     public static void Main(string[] args) {
+        if (args.Length < 2) {
+            Console.WriteLine("usage: dotnet run --project example -- arena|credits|basic SECONDS [INPUT]");
+            return;
+        }
         Func<string> status = Scenes.Build(args[0]);
         int frames = (int)Math.Round(Parse(args[1]) * 60);
         var events = (args.Length > 2 ? File.ReadAllLines(args[2]) : new string[0])

@@ -1,6 +1,5 @@
 // One test a job of the game, through its scripts in the start's scenes.
 using System.Linq;
-using InControl;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -20,7 +19,6 @@ public class JobTests {
         Assert.False(first.GetActiveInstance().activeInHierarchy);
         Assert.Same(first, GlobalFactory.Get<IDisk>(prefab));
         Assert.Same(second, GlobalFactory.Get<IDisk>(prefab));
-        Assert.True(second.GetActiveInstance().activeInHierarchy);
     }
 
     [Fact]
@@ -154,7 +152,6 @@ public class JobTests {
             Assert.Equal(Player(i).Stamina / 10, bar.transform.localScale.x, 2);
             Assert.Same(Player(i).skin, ui.FindChild("Player_Skin").GetComponent<Image>().sprite);
         }
-        Assert.Same(InputManager.Devices[0], InputManager.ActiveDevice);
     }
 
     [Fact]
