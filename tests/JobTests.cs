@@ -63,12 +63,8 @@ public class JobTests {
 
     [Fact]
     public void WavePushesEachOtherPlayerOncePerActivationWithItsSound() {
-        Arena();
-        Calm();
-        Run(0.1f);
+        SoundWaveAtPlayer1();
         MyPlayer owner = Player(0), other = Player(1);
-        other.transform.position = owner.transform.position + new Vector3(1.5f, 0, 0);
-        Program.Input("0 Action1 1");
         Assert.True(RunUntil(() => Live<ParticleWaveEffect>().Any(), 1));
         ParticleWaveEffect wave = Live<ParticleWaveEffect>().Single();
         Vector3 inside = other.transform.position;
@@ -95,12 +91,8 @@ public class JobTests {
 
     [Fact]
     public void PushedPlayerFacesThePusherAndSlidesAwayAtItsForce() {
-        Arena();
-        Calm();
-        Run(0.1f);
+        SoundWaveAtPlayer1();
         MyPlayer pusher = Player(0), player = Player(1);
-        player.transform.position = pusher.transform.position + new Vector3(1.5f, 0, 0);
-        Program.Input("0 Action1 1");
         Assert.True(RunUntil(() => Anim(player).state == "Pushed", 1));
         Assert.False(Anim(player).GetBool("Pushed"));
         Near(new Vector3(-1, 0, 0), player.transform.forward);

@@ -23,6 +23,15 @@ static class Play {
         }
     }
 
+    /// <summary>A calm arena where player 0 sends a sound wave at player 1, just beside it.</summary>
+    public static void SoundWaveAtPlayer1() {
+        Arena();
+        Calm();
+        Run(0.1f);
+        Player(1).transform.position = Player(0).transform.position + new Vector3(1.5f, 0, 0);
+        Program.Input("0 Action1 1");
+    }
+
     public static void Run(float seconds) {
         RunUntil(() => false, seconds);
     }
