@@ -18,7 +18,7 @@ public class EscManager : MonoBehaviour {
         {
             Application.Quit();
         }
-        if(Input.GetKey(KeyCode.Space))
+        if(Input.GetKeyDown(KeyCode.Space))
         {
             SceneManager.LoadScene("Menu");
         }

@@ -77,7 +77,7 @@ public class MyPlayer : MonoBehaviour {
         animator = GetComponent<Animator>();
         controller = GetComponent<CharacterController>();
         // Numbers follow Awake order. playersColor only has keys 0 to 3, so Start needs
-        // playerNumber below 4.
+        // playerNumber below 4. OnDestroy gives the number back when the scene unloads.
         playerNumber = playerCounter++;
         Stamina = 10;
         jamManager = GameObject.Find("JamManager").GetComponent<JamManager>();
@@ -101,6 +101,10 @@ public class MyPlayer : MonoBehaviour {
         transform.position = defaultPoint.position;
         staminaBar.color = playersColor[playerNumber];
         Debug.Log(playerNumber + " " + playersColor[playerNumber]);
+    }
+
+    void OnDestroy() {
+        playerCounter--;
     }
     #endregion
 

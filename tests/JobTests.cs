@@ -144,6 +144,12 @@ public class JobTests {
             Assert.Equal(Player(i).Stamina / 10, bar.transform.localScale.x, 2);
             Assert.Same(Player(i).skin, ui.FindChild("Player_Skin").GetComponent<Image>().sprite);
         }
+
+        // A new match after the menu numbers its players from 0 again.
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+        Scenes.Arena();
+        Run(0.1f);
+        Assert.Equal(Color.yellow, Player(3).myUI.transform.FindChild("StaminaBar").FindChild("Image (1)").GetComponent<Image>().color);
     }
 
     [Fact]

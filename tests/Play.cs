@@ -10,7 +10,7 @@ using Xunit;
 static class Play {
     /// <summary>A fresh arena, as a new run of the start builds it, with a seeded Random.</summary>
     public static void Arena() {
-        // MyPlayer numbers players with a static counter that lives as long as the process.
+        // MyPlayer numbers players with a static counter that only a scene unload gives back.
         typeof(MyPlayer).GetField("playerCounter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         UnityEngine.Random.InitState(1);
         Scenes.Arena();

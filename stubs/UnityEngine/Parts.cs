@@ -136,6 +136,10 @@ namespace UnityEngine {
         public static bool GetKey(KeyCode key) {
             return Engine.Keys.Contains(key);
         }
+
+        public static bool GetKeyDown(KeyCode key) {
+            return Engine.Keys.Contains(key) && !Engine.keysBefore.Contains(key);
+        }
     }
 
     public static class Debug {
