@@ -15,7 +15,7 @@ public class DJBehaviour : MonoBehaviour {
 
     void Awake()
     {
-        this.animator = this.GetComponent<Animator>() as Animator;
+        this.animator = this.GetComponent<Animator>();
     } // End of void Awake()
 
 

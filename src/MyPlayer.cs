@@ -228,7 +228,7 @@ public class MyPlayer : MonoBehaviour {
     protected void InstanceParticle(GameObject prefab) {
         GameObject go = GlobalFactory.Get<ISoundParticle>(prefab).GetActiveInstance();
         // One unit above the player's pivot, facing the player's direction.
-        go.transform.position = transform.position + Vector3.up + Vector3.zero;
+        go.transform.position = transform.position + Vector3.up;
         go.transform.forward = transform.forward;
         // Starts the 0.3 s cooldown checked by OnStateSoundWave and OnStateShockWave.
         time = 0.3f;
@@ -242,8 +242,8 @@ public class MyPlayer : MonoBehaviour {
 
     void Move() {
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("Movements") || animator.GetCurrentAnimatorStateInfo(0).IsName("Run")) {
-            float LsX = (float)device.LeftStickX;
-            float LsY = (float)device.LeftStickY;
+            float LsX = device.LeftStickX;
+            float LsY = device.LeftStickY;
 
             Vector3 newDir = Camera.main.transform.right * LsX + LsY * Camera.main.transform.forward;
             // Flattened to the ground plane so camera pitch does not tilt the player.

@@ -14,7 +14,7 @@ public class Speaker : MonoBehaviour {
 
     void Awake()
     {
-        this.source = this.GetComponent<AudioSource>() as AudioSource;
+        this.source = this.GetComponent<AudioSource>();
     } // End of void Awake()
 
     // Use this for initialization
