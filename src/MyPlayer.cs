@@ -29,7 +29,7 @@ public class MyPlayer : MonoBehaviour {
 
     float otherPushForce;
 
-    float time;
+    float waveCooldown;
     bool outOfField;
     float stamina;
     public float Stamina {
@@ -116,8 +116,8 @@ public class MyPlayer : MonoBehaviour {
     void Update () {
         FixRotationOverTime();
         // Wave cooldown. It counts down even while the player is dead.
-        if (time > 0) {
-            time -= Time.deltaTime;
+        if (waveCooldown > 0) {
+            waveCooldown -= Time.deltaTime;
         }
 
         // Dead or sitting players skip movement, stamina and attacks. Upright fixing and the
@@ -174,19 +174,19 @@ public class MyPlayer : MonoBehaviour {
     }
 
     void OnStateSoundWave() {
-        float time = animator.GetFloat("SoundAnimationCurve");
+        float curve = animator.GetFloat("SoundAnimationCurve");
         // Spawns once the curve reaches 0.9. The 0.3 s cooldown from InstanceParticle stops a
         // spawn on every frame the curve stays high.
-        if (time >= 0.9f) {
-            if (this.time > 0) { return; }
+        if (curve >= 0.9f) {
+            if (waveCooldown > 0) { return; }
             InstanceParticle(particlePrefabSoundWave);
         }
     }
 
     void OnStateShockWave() {
-        float time = animator.GetFloat("ShockAnimationCurve");
-        if (time >= 0.9f) {
-            if (this.time > 0) { return; }
+        float curve = animator.GetFloat("ShockAnimationCurve");
+        if (curve >= 0.9f) {
+            if (waveCooldown > 0) { return; }
             InstanceParticle(particlePrefabShockWave);
         }
     }
@@ -231,7 +231,7 @@ public class MyPlayer : MonoBehaviour {
         go.transform.position = transform.position + Vector3.up;
         go.transform.forward = transform.forward;
         // Starts the 0.3 s cooldown checked by OnStateSoundWave and OnStateShockWave.
-        time = 0.3f;
+        waveCooldown = 0.3f;
         go.GetComponent<ParticleWaveEffect>().owner = gameObject;
     }
 
